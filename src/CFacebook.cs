@@ -5,6 +5,7 @@ using System.Diagnostics;
 using UnityEngine;
 using MiniJSON;
 using Facebook;
+using Debug = UnityEngine.Debug;
 
 
 /// <summary>

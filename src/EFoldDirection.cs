@@ -1,0 +1,9 @@
+public enum EFoldDirection
+{
+	FOLD_OUT,
+	FOLD_IN,
+	VERTICAL_IN,
+	VERTICAL_OUT,
+	HORIZONTAL_IN,
+	HORIZONTAL_OUT,
+}

@@ -1,0 +1,4 @@
+public interface IFUICameraListener
+{
+	void OnResize();
+}
