@@ -257,7 +257,7 @@ public class CShopScreen : CBaseScreen, IContextScreen
 	  if (Int32.TryParse(coinsString[0], out i))
 	    {
 	      // Any pack other than the smallest also turns off ads.
-	      if(!product.Equals(CStoreKit.Products.Coins1))
+	      if(!product.Equals(CInApps.Products.Coins1))
 		{
 		  _GameLogic._Player._AdFree = true;
 		}
