@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Newtonsoft.Json;
 using UnityEngine;
 using Xunit;
@@ -54,6 +55,17 @@ public abstract class GameTest : IDisposable
 	{
 		Assert.Null(Driver.Tap(name));
 		Driver.Settle();
+	}
+
+	/// <summary>
+	/// Taps, one by one, a shown key carrying each letter.
+	/// </summary>
+	protected void TypeAnswer(string letters)
+	{
+		foreach(char letter in letters)
+		{
+			Tap(Screen._Keyboard.First(k => k.gameObject.activeInHierarchy && k._Label.text == letter.ToString()).name);
+		}
 	}
 
 	protected string Printed()
