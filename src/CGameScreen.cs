@@ -415,8 +415,8 @@ public class CGameScreen : CBaseScreen
 	
 	public void HideSolution()
 	{
-		// Every slot goes back to unset and its key returns to the keyboard; the keys are only
-		// reachable again through the slots.
+		// Every slot goes back to unset and empty, taking no touch until a key fills it, and its
+		// key returns to the keyboard.
 		_UnsetLetters = new List<int>();
 		foreach(CGuessLetterGUI letter in _Letters)
 		{
@@ -424,7 +424,7 @@ public class CGameScreen : CBaseScreen
 			letter._Letter.gameObject.SetActive(false);
 			letter._Dot.SetActive(true);
 
-			letter.collider2D.enabled = true;
+			letter.collider2D.enabled = false;
 
 
 			if(letter._Key != null)
