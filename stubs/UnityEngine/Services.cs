@@ -31,9 +31,14 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		public static void Log(object message) { Console.WriteLine("[Log] " + message); }
-		public static void LogWarning(object message) { Console.WriteLine("[Warning] " + message); }
-		public static void LogError(object message) { Console.WriteLine("[Error] " + message); }
+		public static void Log(object message) { Write("[Log] ", message); }
+		public static void LogWarning(object message) { Write("[Warning] ", message); }
+		public static void LogError(object message) { Write("[Error] ", message); }
+
+		private static void Write(string level, object message)
+		{
+			Console.WriteLine(level + string.Join(" ", (message + "").Split(new[] { '\r', '\n', '\t' }, StringSplitOptions.RemoveEmptyEntries)));
+		}
 	}
 
 	public static class Application
