@@ -41,7 +41,7 @@ public class CSlideButton : MonoBehaviour
 	/// </summary>
 	public void ChangeState(EState newState)
 	{
-		if (newState == EState.ON || newState == EState.OFF)
+		if(newState == EState.ON || newState == EState.OFF)
 		{
 			Set(newState == EState.ON);
 		}
@@ -55,7 +55,7 @@ public class CSlideButton : MonoBehaviour
 	{
 		bool on = state == EState.OFF || state == EState.ANIMATION_OFF;
 		ChangeState(on ? EState.ANIMATION_ON : EState.ANIMATION_OFF);
-		if (_Target != null)
+		if(_Target != null)
 		{
 			_Target.SendMessage(_Message, on);
 		}
@@ -63,12 +63,12 @@ public class CSlideButton : MonoBehaviour
 
 	void Update()
 	{
-		if (state == EState.ANIMATION_ON || state == EState.ANIMATION_OFF)
+		if(state == EState.ANIMATION_ON || state == EState.ANIMATION_OFF)
 		{
 			float step = Time.deltaTime / _SlideTime;
 			progress = Mathf.Clamp01(progress + (state == EState.ANIMATION_ON ? step : -step));
 			_Knob.localPosition = Vector3.Lerp(_OffPosition, _OnPosition, progress);
-			if (progress == 0f || progress == 1f)
+			if(progress == 0f || progress == 1f)
 			{
 				state = progress == 1f ? EState.ON : EState.OFF;
 			}

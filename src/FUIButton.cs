@@ -19,13 +19,13 @@ public class FUIButton : MonoBehaviour
 	/// </summary>
 	public virtual void OnTap()
 	{
-		if (!isEnabled)
+		if(!isEnabled)
 		{
 			return;
 		}
 		releaseTime = Time.time + PRESS_TIME;
 		UpdateState();
-		if (_Target != null)
+		if(_Target != null)
 		{
 			_Target.SendMessage(_Message);
 		}
@@ -33,7 +33,7 @@ public class FUIButton : MonoBehaviour
 
 	void Update()
 	{
-		if (releaseTime >= 0 && Time.time >= releaseTime)
+		if(releaseTime >= 0 && Time.time >= releaseTime)
 		{
 			releaseTime = -1f;
 			UpdateState();
@@ -45,11 +45,11 @@ public class FUIButton : MonoBehaviour
 	/// </summary>
 	public void UpdateState()
 	{
-		if (_Sprite == null)
+		if(_Sprite == null)
 		{
 			return;
 		}
-		if (!isEnabled)
+		if(!isEnabled)
 		{
 			_Sprite.ChangeColor(_NormalColor.WithAlpha(_NormalColor.a * 0.5f));
 		}
@@ -62,7 +62,7 @@ public class FUIButton : MonoBehaviour
 	public void SetEnabled(bool enable)
 	{
 		isEnabled = enable;
-		if (collider2D != null)
+		if(collider2D != null)
 		{
 			collider2D.enabled = enable;
 		}

@@ -7,7 +7,7 @@ public class FUICheckbox : FUIButton
 
 	public override void OnTap()
 	{
-		if (isEnabled)
+		if(isEnabled)
 		{
 			SetChecked(!_Checked, true);
 		}
@@ -24,11 +24,11 @@ public class FUICheckbox : FUIButton
 	public void SetChecked(bool isChecked, bool sendMessage)
 	{
 		_Checked = isChecked;
-		if (_CheckSprite != null)
+		if(_CheckSprite != null)
 		{
 			_CheckSprite.gameObject.SetActive(isChecked);
 		}
-		if (sendMessage && _Target != null)
+		if(sendMessage && _Target != null)
 		{
 			_Target.SendMessage(_Message, isChecked);
 		}

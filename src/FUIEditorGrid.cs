@@ -13,16 +13,16 @@ public class FUIEditorGrid : MonoBehaviour
 	public void Layout()
 	{
 		List<Transform> children = new List<Transform>();
-		foreach (Transform child in transform)
+		foreach(Transform child in transform)
 		{
-			if (child.gameObject.activeSelf)
+			if(child.gameObject.activeSelf)
 			{
 				children.Add(child);
 			}
 		}
 		children.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
 
-		for (int i = 0; i < children.Count; i++)
+		for(int i = 0; i < children.Count; i++)
 		{
 			Vector3 position = children[i].localPosition;
 			children[i].localPosition = new Vector3((i % _Columns) * _CellWidth, -(i / _Columns) * _CellHeight, position.z);

@@ -18,14 +18,14 @@ public class FUILabel : MonoBehaviour
 		StringBuilder wrapped = new StringBuilder();
 		int lineLength = 0;
 
-		foreach (string word in (text ?? "").Split(new char[] { ' ', '\n' }, System.StringSplitOptions.RemoveEmptyEntries))
+		foreach(string word in (text ?? "").Split(new char[] { ' ', '\n' }, System.StringSplitOptions.RemoveEmptyEntries))
 		{
-			if (lineLength > 0 && lineLength + 1 + word.Length > lineChars)
+			if(lineLength > 0 && lineLength + 1 + word.Length > lineChars)
 			{
 				wrapped.Append('\n');
 				lineLength = 0;
 			}
-			else if (lineLength > 0)
+			else if(lineLength > 0)
 			{
 				wrapped.Append(' ');
 				lineLength++;

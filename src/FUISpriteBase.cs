@@ -7,7 +7,7 @@ public class FUISpriteBase : MonoBehaviour
 	public virtual void ChangeColor(Color color)
 	{
 		_Color = color;
-		if (renderer != null)
+		if(renderer != null)
 		{
 			renderer.material.color = color;
 		}

@@ -14,7 +14,7 @@ public class FUITextbox : MonoBehaviour
 
 	void OnTap()
 	{
-		if (_Target != null)
+		if(_Target != null)
 		{
 			_Target.SendMessage(_Message);
 		}
@@ -23,11 +23,11 @@ public class FUITextbox : MonoBehaviour
 
 	void Update()
 	{
-		if (keyboard != null)
+		if(keyboard != null)
 		{
 			text = keyboard.text;
 			_Label.text = text;
-			if (keyboard.done || !keyboard.active)
+			if(keyboard.done || !keyboard.active)
 			{
 				keyboard = null;
 			}
