@@ -269,7 +269,6 @@ public static class SceneBuilder
 		game._LettersLayout = Obj("LettersLayout", gt);
 		game._LetterGridFirstRow = Grid("Row1", game._LettersLayout.transform, 50, 0, 10, 60, 80);
 		game._LetterGridSecondRow = Grid("Row2", game._LettersLayout.transform, 50, -80, 10, 60, 80);
-		game._InfoLayout = Obj("InfoLayout", gt);
 
 		game._KeyboardPanel = Obj("Keyboard", gt, 0, -760);
 		game._Keyboard = new CKeyboardLetterGUI[20];
@@ -376,7 +375,6 @@ public static class SceneBuilder
 			shop._FreeShopItems.Add(item.GetComponent<CShopItemGUI>());
 		}
 		shop._ItemPrefab = shopItem.gameObject;
-		shop.restorePurchases = Obj("RestorePurchases", shop.transform, 0, 0, false);
 		shop._MenuLargeCollider = MenuLargeCollider(shop, game);
 
 		// Friends screen
@@ -413,7 +411,6 @@ public static class SceneBuilder
 		thumbs._ThumbPrefab = thumb.gameObject;
 		thumbs._Scrollview = Add<CScrollview>(Obj("Scrollview", thumbs.transform));
 		thumbs._ThumbsGrid = Grid("Grid", thumbs._Scrollview.transform, 80, -80, 4, 160, 160);
-		thumbs._Stop = Obj("Stop", thumbs._Scrollview.transform);
 
 		// Game logic and the singletons it holds
 		GameObject logic = Obj("GameLogic", null);
@@ -450,7 +447,6 @@ public static class SceneBuilder
 		gameLogic._PushNotifications = Add<CPushNotifications>(logic);
 		gameLogic._Animator = Add<CGameAnimator>(logic);
 		gameLogic._Facebook = Add<CFacebook>(logic);
-		gameLogic._ScreenDragUpdater = Add<CScreenDragUpdater>(logic);
 		game._LevelData = Add<CLevelDAO>(logic);
 		Add<CHiresAnimationGenerator>(logic)._ScreenShotMaker = Add<CScreenshotMaker>(logic);
 

@@ -76,9 +76,6 @@ namespace UnityEngine
 		public RequireComponent(Type type, Type type2) { Types = new[] { type, type2 }; }
 	}
 
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class SerializeField : Attribute { }
-
 	/// <summary>
 	/// Copies a GameObject with its children and components; references into the original point at the copies.
 	/// </summary>

@@ -78,7 +78,6 @@ namespace UnityEngine
 		public AudioClip clip;
 		public bool mute;
 		public bool loop;
-		public float volume = 1;
 		public bool isPlaying { get; private set; }
 
 		public void Play()
@@ -121,7 +120,6 @@ namespace UnityEngine
 		public string error { get; private set; }
 		public byte[] bytes { get; private set; }
 		public string text { get { return bytes == null ? "" : System.Text.Encoding.UTF8.GetString(bytes); } }
-		public bool isDone { get { return true; } }
 
 		public WWW(string url) : this(url, null, null) { }
 
