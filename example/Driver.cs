@@ -39,7 +39,7 @@ public static class Driver
 		GameObject[] blockers = { game._InputBlocker, game._Chartboost._InputBlocker, game._GameScreen._InputBlocker };
 		if(blockers.Any(b => b != null && b.activeInHierarchy))
 			return "refused: input is blocked";
-		List<GameObject> named = EngineHost.Objects.Where(go => Path(go) == path || Path(go).EndsWith("/" + path)).ToList();
+		List<GameObject> named = EngineHost.Objects.Where(go => ("/" + Path(go)).EndsWith("/" + path)).ToList();
 		if(named.Count == 0)
 			return "refused: nothing is named " + path;
 		List<GameObject> shown = named.Where(go => go.activeInHierarchy).ToList();
@@ -108,7 +108,7 @@ public static class Driver
 			lines.Add(t.name + ": " + mesh.text.Replace("\n", " / "));
 		foreach(Transform child in t)
 		{
-			if(child.GetComponent<TextMesh>() != label || label == null)
+			if(label == null || child != label.transform)
 				Collect(child, lines);
 		}
 	}
