@@ -73,6 +73,14 @@ public abstract class GameTest : IDisposable
 		return Log.ToString();
 	}
 
+	/// <summary>
+	/// How many printed lines hold the text.
+	/// </summary>
+	protected int Count(string text)
+	{
+		return Printed().Split('\n').Count(l => l.Contains(text));
+	}
+
 	public virtual void Dispose()
 	{
 		Console.SetOut(console);

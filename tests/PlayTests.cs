@@ -68,7 +68,7 @@ public class PlayTests : GameTest
 
 		Start(p => { p._Progress = 3; p._OnNext = true; p._NoAdShown = 5; p._AdFree = true; });
 		Tap("Next");
-		Assert.Single(Printed().Split('\n'), l => l.Contains("showing interstitial"));
+		Assert.Equal(1, Count("showing interstitial"));
 		Assert.Contains("Loading level 3", Printed());
 	}
 

@@ -133,8 +133,8 @@ public class ScreenTests : GameTest
 
 		Driver.Key(KeyCode.F10);
 		Assert.Equal(1, Time.timeScale);
-		int shots = Printed().Split('\n').Count(l => l.Contains("Screenshots"));
+		int shots = Count("Screenshots");
 		Driver.Settle(3);
-		Assert.Equal(shots, Printed().Split('\n').Count(l => l.Contains("Screenshots")));
+		Assert.Equal(shots, Count("Screenshots"));
 	}
 }

@@ -225,11 +225,6 @@ public class ServiceTests : GameTest
 		return Driver.Show().Where(l => l.StartsWith("[Friend ")).ToList();
 	}
 
-	private int Count(string text)
-	{
-		return Printed().Split('\n').Count(l => l.Contains(text));
-	}
-
 	private CPlayer Saved()
 	{
 		return JsonConvert.DeserializeObject<CPlayer>(File.ReadAllText(Path.Combine(SaveFolder, "player.json")));
