@@ -57,10 +57,16 @@ public class CBackendHelper : MonoBehaviour
 			Hashtable headers = new Hashtable();
 			headers.Add("Accept", "application/bson");
 			headers.Add("Post-Data-Storage", "body");
-			headers.Add("Content-Type ", "application/bson");
+			headers.Add("Content-Type", "application/bson");
 			headers.Add("Sec-Token", "POST_SEC_TOKEN_PLACEHOLDER");
 			if (!sessionLess)
 			{
+				if(session == null)
+				{
+					Debug.LogError("Session is null! " + url);
+					onCompleted(new Hashtable(),401); // UNAUTHORIZED
+					return;
+				}
 				headers.Add("Cut-Session", session);
 			}
 
@@ -121,7 +127,7 @@ public class CBackendHelper : MonoBehaviour
 	
 	public void StoreEmail(string email, OnRequestCompleted onCompleted)
 	{
-		Get(string.Format("storeEmail?email={0}", email), onCompleted, true);
+		Get(string.Format("storeEmail?email={0}", WWW.EscapeURL(email)), onCompleted, true);
 	}
 
 #endregion

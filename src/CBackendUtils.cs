@@ -18,7 +18,7 @@ public static class CBackendUtils
 	public static int GetInt(this Hashtable ht, string name)
 	{
 		if(ht.ContainsKey(name))
-			return (int)ht[name];
+			return Convert.ToInt32(ht[name]);
 		return 0;
 	}
 
@@ -126,7 +126,7 @@ public static class CBackendUtils
 		StringBuilder sb = new StringBuilder();
 		sb.AppendLine("\t-KEY-\t-VALUE-");
 		foreach (DictionaryEntry de in myHT){
-			sb.AppendLine(string.Format("\t{0}:\t{1}\t({2})", de.Key, de.Value, de.Value.GetType()));				
+			sb.AppendLine(string.Format("\t{0}:\t{1}\t({2})", de.Key, de.Value, de.Value == null ? null : de.Value.GetType()));				
 		}
 		Debug.Log(sb.ToString());
 	}

@@ -36,6 +36,11 @@ public class CChartboost : CInteractionBase {
     private void OnDisable() {
 		CBBinding.destroy();
 	}
+
+    private void OnDestroy() {
+        CBManager.didCacheMoreAppsEvent -= moreAppsCached;
+        CBManager.didFailToLoadMoreAppsEvent -= moreAppsFailed;
+    }
     
     /// <summary>
     /// Requests an interstitial.

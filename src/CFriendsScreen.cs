@@ -95,7 +95,7 @@ public class CFriendsScreen : CBaseScreen, IContextScreen {
     // The label text doubles as the toggle state, so changing either string breaks the switch.
     if(_SelectAllButton._Label.text.Equals("SELECT ALL")) {
       foreach(CFriendItemGUI friendItem in _FriendsList) {
-        friendItem._CheckBox.SetChecked(true);
+        friendItem._CheckBox.SetChecked(friendItem.gameObject.activeSelf);
       }
       _SelectAllButton._Label.text = "SELECT NONE";
     }
@@ -120,6 +120,7 @@ public class CFriendsScreen : CBaseScreen, IContextScreen {
     // The payout uses the number of ticked tokens when sending, even if it is zero.
     inviteCount = inviteTokens.Count;
     
+    _GameLogic._Facebook.InviteFriendsEvent -= OnInviteFriends;
     _GameLogic._Facebook.InviteFriendsEvent += OnInviteFriends;
     _GameLogic._Facebook.InviteFriends(inviteTokens);
   }
@@ -138,8 +139,8 @@ public class CFriendsScreen : CBaseScreen, IContextScreen {
       _GameLogic._GameScreen.UpdateCoins();
       
       foreach(CFriendItemGUI friendItem in _FriendsList) {
-        // Invited items are hidden, not destroyed, so _FriendsList still holds them and Select All
-        // keeps ticking hidden rows.
+        // Invited items are hidden, not destroyed, so _FriendsList still holds them; Select All
+        // ticks only the rows still shown.
         if(inviteTokens.Contains(friendItem._Token)) {
           friendItem._CheckBox.SetChecked(false);
           friendItem.gameObject.SetActive(false);
@@ -149,7 +150,7 @@ public class CFriendsScreen : CBaseScreen, IContextScreen {
       Layout();
     }
     
-    // Unsubscribed on success and failure alike; OnInviteButton subscribes again on every press.
+    // Unsubscribed on success and failure alike; OnInviteButton subscribes again, once, on every press.
     _GameLogic._Facebook.InviteFriendsEvent -= OnInviteFriends;
   }
   

@@ -767,7 +767,7 @@ public class CGameScreen : CBaseScreen
 				{
 					Debug.Log("Restarting FlyCoin");
 					StopCoroutine("FlyCoinCoroutine");
-					StartCoroutine(FlyCoinCoroutine());
+					StartCoroutine("FlyCoinCoroutine", 0f);
 				}
 				else 
 				{
@@ -1190,6 +1190,7 @@ public class CGameScreen : CBaseScreen
 		}
 		// maximum of 20 characters and people name
 		else if(type.ToLower().Equals("people") 
+		        && words.Length > 1
 		        && !words[0].ToLower().Equals("tiger") 
 		        && !words[0].ToLower().Equals("donald"))
 		{
@@ -1398,9 +1399,8 @@ public class CGameScreen : CBaseScreen
 				return wordCount;
 			}
 		}
-		// Reached only when every word fits on one row, so 0 here means "no split point" and is
-		// indistinguishable from "first word too long".
-		return 0;
+		// Reached only when every word fits on one row.
+		return wordCount;
 	}
 
 	public void CenterRow(FUIEditorGrid row, int length, bool standardLayout)

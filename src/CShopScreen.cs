@@ -233,6 +233,7 @@ public class CShopScreen : CBaseScreen, IContextScreen
 	      foreach(CShopItemGUI item in _PaidShopItems)
 		{
 		  item._GetButton._NormalColor = currentScheme._Primary;
+		  item._GetButton._PressColor = currentScheme._PressDown;
 		  item._GetButton.UpdateState();
 		}
 	    }
@@ -286,6 +287,7 @@ public class CShopScreen : CBaseScreen, IContextScreen
     {
       CAudioManager.PlayMenuClick();
       CAudioManager.MuteMusic();
+      _GameLogic._AdColony._VideoResultEvent -= OnVideoResult;
       _GameLogic._AdColony._VideoResultEvent += OnVideoResult;
       _GameLogic._AdColony.PlayV4VCAd();
     }

@@ -105,7 +105,7 @@ public static class CUtils
 
 			if(value != null)
 			{			
-				outURL += string.Format("{0}{1}={2}", first ? "?" : "&", key, value);
+				outURL += string.Format("{0}{1}={2}", first ? "?" : "&", key, WWW.EscapeURL(value.ToString()));
 				first = false;
 			}
 		}

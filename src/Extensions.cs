@@ -56,7 +56,7 @@ public static class Extensions
 
 	public static int NthIndexOf(this string target, string value, int n)
 	{
-		Match m = Regex.Match(target, "((" + value + ").*?){" + n + "}");
+		Match m = Regex.Match(target, "((" + Regex.Escape(value) + ").*?){" + n + "}");
 
 		if (m.Success)
 			return m.Groups[2].Captures[n - 1].Index;

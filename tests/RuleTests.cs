@@ -70,6 +70,13 @@ public class RuleTests : GameTest
 	public void PeopleNamesShowTheirFirstAndLastLettersButTigerIsTypedWhole()
 	{
 		Start(p => { p._Progress = 4; p._AdFree = true; });
+		// A one-word name takes the plain layout; a short name with a long surname fills the narrow first row.
+		Screen.PopulateLetters("MADONNA", "people");
+		Assert.Equal("10x60 _______", Rows());
+		Screen.PopulateLetters("DJ MAGNIFICENT", "people");
+		Assert.Equal("14x42 D_ __________T|", Rows());
+
+		Screen.LoadLevel(4, true);
 		Assert.Equal("10x60 _____|_____", Rows());
 		TypeAnswer("TIGERWOODS");
 		Assert.Equal(5, Player._Progress);
@@ -164,6 +171,16 @@ public class RuleTests : GameTest
 		{
 			server.Stop();
 		}
+	}
+
+	[Fact]
+	public void UrlValuesAreEscapedSearchTextIsLiteralAndServerNumbersReadAsInt()
+	{
+		Assert.Equal("find?q=Ann+%26+Bo%3D1&n=2", CUtils.CreateGetUrl("find", "q", "Ann & Bo=1", "skip", null, "n", 2));
+		Assert.Equal(3, "a.b.c".NthIndexOf(".", 2));
+		Assert.Equal(-1, "(a)".NthIndexOf("(", 2));
+		// Server numbers arrive from BSON as long.
+		Assert.Equal(200, new System.Collections.Hashtable { { "status", 200L } }.GetInt("status"));
 	}
 
 	/// <summary>

@@ -31,7 +31,7 @@ public class ServiceTests : GameTest
 
 		server.Start(server.Port);
 		Send("player@mail.example");
-		Assert.Contains("[Backend] GET /storeEmail?email=player@mail.example -> 200", Printed());
+		Assert.Contains("[Backend] GET /storeEmail?email=player%40mail.example -> 200", Printed());
 		Assert.True(form._ConfirmationLabel.gameObject.activeSelf);
 		Assert.False(form._ErrorLabel.gameObject.activeSelf);
 		Assert.True(Saved()._NotifyRegistered);
@@ -42,7 +42,7 @@ public class ServiceTests : GameTest
 		Tap("Notify");
 		Send("player@mail.example");
 		server.Stop();
-		Assert.Contains("[Backend] GET /storeEmail?email=player@mail.example -> 601", Printed());
+		Assert.Contains("[Backend] GET /storeEmail?email=player%40mail.example -> 601", Printed());
 		Assert.True(Screen._NotifyForm._ConfirmationLabel.gameObject.activeSelf);
 		Assert.True(Saved()._NotifyRegistered);
 	}
@@ -152,10 +152,16 @@ public class ServiceTests : GameTest
 		Assert.All(Friends(), f => Assert.Contains("(checked)", f));
 		Tap("SelectAll");
 		Assert.All(Friends(), f => Assert.Contains("(unchecked)", f));
+		Tap("Friend 000");
+		Tap("Friend 001");
+		Tap("Invite");
+		Assert.Equal(10, Player._Coins);
+		Assert.Equal(3, Friends().Count);
+
+		// Select All ticks only the friends still shown; three invites cost 15, but the bank holds only 10.
 		Tap("SelectAll");
 		Tap("Invite");
-
-		// Five invites cost 25, but the bank holds only 20.
+		Assert.Contains("app request to AVkq7b2Rtoken-dan,AVkq3x9Ttoken-mira,AVkq5z4Wtoken-tomas:", Printed());
 		Assert.Equal(20, Player._Coins);
 		Assert.Equal(0, Saved()._InviteBank);
 		Assert.Empty(Friends());
