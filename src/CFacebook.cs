@@ -150,13 +150,13 @@ public class CFacebook : CInteractionBase
 
                         if (picture.ContainsKey("data"))
                         {
-                            var data2 = (Dictionary<string, object>)picture["data"];
+                            var pictureData = (Dictionary<string, object>)picture["data"];
 
-                            imageUrl = data2.GetString("url");
+                            imageUrl = pictureData.GetString("url");
 
                             object silhouetteObj;
 
-                            if (data2.TryGetValue("is_silhouette", out silhouetteObj))
+                            if (pictureData.TryGetValue("is_silhouette", out silhouetteObj))
                             {
                                 // MiniJSON yields a bool for JSON true/false; Convert.ToBoolean
                                 // also accepts the strings "true" and "false".

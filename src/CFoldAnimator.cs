@@ -134,18 +134,18 @@ public class CFoldAnimator : MonoBehaviour, IFUICameraListener {
         if (vertical) {
             for (int i = 0; i < _StripeCount; i++) {
                 //Getting position from the texture extent
-                float _pos = ((float)i / (float)(_StripeCount - 1)) * _Width;
+                float l_pos = ((float)i / (float)(_StripeCount - 1)) * _Width;
 
                 // Lerp with t 1 returns its second argument. The middle x is pulled toward
                 // l_extent_x: _Width 640, _VerticalSqueeze 0.5 and l_progress 1 move 0 to 160.
-                float _squeeze_pos = Mathf.Lerp (_pos, (_pos - l_extent_x) * (1f - (1f - _VerticalSqueeze) * l_progress) + l_extent_x, 1);
+                float l_squeeze_pos = Mathf.Lerp (l_pos, (l_pos - l_extent_x) * (1f - (1f - _VerticalSqueeze) * l_progress) + l_extent_x, 1);
 
                 // The outer vertices
-                l_vertices[i + _StripeCount * 0] = new Vector3 (_pos, -l_extent_y, 0) + l_anchor;
-                l_vertices[i + _StripeCount * 2] = new Vector3 (_pos, l_extent_y, 0) + l_anchor;
+                l_vertices[i + _StripeCount * 0] = new Vector3 (l_pos, -l_extent_y, 0) + l_anchor;
+                l_vertices[i + _StripeCount * 2] = new Vector3 (l_pos, l_extent_y, 0) + l_anchor;
 
                 // The middle vertices
-                l_vertices[i + _StripeCount * 1] = new Vector3 (_squeeze_pos, 0, 0) + l_anchor;
+                l_vertices[i + _StripeCount * 1] = new Vector3 (l_squeeze_pos, 0, 0) + l_anchor;
             }
     
             // The UV's

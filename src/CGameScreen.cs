@@ -135,13 +135,13 @@ public class CGameScreen : CBaseScreen
 
 	void Awake() 
 	{	
-		MirrorStaturBarElement(_ThumbsButton.gameObject);
-		MirrorStaturBarElement(_Eye.gameObject);
-		MirrorStaturBarElement(_Menu.gameObject);
-		MirrorStaturBarElement(_MenuBack.gameObject);
+		MirrorStatusBarElement(_ThumbsButton.gameObject);
+		MirrorStatusBarElement(_Eye.gameObject);
+		MirrorStatusBarElement(_Menu.gameObject);
+		MirrorStatusBarElement(_MenuBack.gameObject);
 	}
 	
-	private void MirrorStaturBarElement(GameObject element)
+	private void MirrorStatusBarElement(GameObject element)
 	{
 		// Mirrors the element horizontally within the 640-unit width and flips its collider offset
 		// so the hit area follows.

@@ -30,14 +30,14 @@ public class CHiresAnimationGenerator : MonoBehaviour
 
 		if(_Recording)
 		{
-			int wholeSeconds = (int)((Time.time - _RecordingTime) * 30);
+			int frameIndex = (int)((Time.time - _RecordingTime) * 30);
 
-			if(wholeSeconds - _ImageIndex > 1)
+			if(frameIndex - _ImageIndex > 1)
 				Debug.LogError("Error, skipping frames!");
 
-			if(wholeSeconds > _ImageIndex)
+			if(frameIndex > _ImageIndex)
 			{				
-				_ImageIndex = wholeSeconds;
+				_ImageIndex = frameIndex;
 				_ScreenShotMaker.TakeHiResShot(string.Format("Take{0:00}_frame{1:000}", _TakeIndex, _ImageIndex));
 			}				
 		}	

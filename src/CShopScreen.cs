@@ -172,24 +172,24 @@ public class CShopScreen : CBaseScreen, IContextScreen
 
 	  Debug.Log("Product list reported received.");
 	  int index = 0;
-	  foreach(CInApps.Products productPrice in Enum.GetValues(typeof(CInApps.Products)))
+	  foreach(CInApps.Products product in Enum.GetValues(typeof(CInApps.Products)))
 	    {
-	      IAPProduct p = _GameLogic._InApps.GetProduct(productPrice);
+	      IAPProduct p = _GameLogic._InApps.GetProduct(product);
 
 	      Debug.Log(p.ToString() + "\n");
 
 	      CShopItemGUI newItem = CUtils.InstantiateIndexedChild<CShopItemGUI>(_PaidItemsGrid.transform, _ItemPrefab, index, "Item");
 
-	      newItem._Product = productPrice;
+	      newItem._Product = product;
 
 	      if(!string.IsNullOrEmpty(p.title))
 		{
 		  // The coin amount is read from the first word of the store title, e.g. "500 Coins" gives
 		  // 500. Without a number, the item is shown but cannot be bought.
 		  string[] coinsString = p.title.Split(' ');
-		  int i;
+		  int coins;
 
-		  if (Int32.TryParse(coinsString[0], out i))
+		  if (Int32.TryParse(coinsString[0], out coins))
 		    {
 		      newItem._Label.text = coinsString[0];
 		      newItem._GetButton.gameObject.SetActive(true);
@@ -253,16 +253,16 @@ public class CShopScreen : CBaseScreen, IContextScreen
 	  // The coins granted come from the same title parsing the grid uses, so store titles must
 	  // begin with a number.
 	  string[] coinsString = p.title.Split(' ');
-	  int i;
+	  int coins;
 
-	  if (Int32.TryParse(coinsString[0], out i))
+	  if (Int32.TryParse(coinsString[0], out coins))
 	    {
 	      // Any pack other than the smallest also turns off ads.
 	      if(!product.Equals(CInApps.Products.Coins1))
 		{
 		  _GameLogic._Player._AdFree = true;
 		}
-	      IncrementCoins(i);
+	      IncrementCoins(coins);
 	    }
 	  else
 	    {
