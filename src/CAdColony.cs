@@ -62,8 +62,7 @@ public class CAdColony : MonoBehaviour {
 			Debug.Log("V4VC SUCCESS: name = " + name + ", amount = " + amount);
 			
 			if(_VideoResultEvent != null) {
-				Reward result = new Reward(name, amount);
-				_VideoResultEvent(result);
+				_VideoResultEvent(new Reward(name, amount));
 			}
 		}
 		else

@@ -206,9 +206,7 @@ public class CFacebook : CInteractionBase
 		
 		string[] recipientIDs = inviteTokensList.ToArray();
 		
-		FacebookDelegate callback = this.InviteFriendsCallback;
-		
-		FB.AppRequest(message, recipientIDs, null, null, null, title, "", callback);
+		FB.AppRequest(message, recipientIDs, null, null, null, title, "", this.InviteFriendsCallback);
 	}
 
     private void InviteFriendsCallback(FBResult result)
@@ -276,8 +274,7 @@ public class CFacebook : CInteractionBase
             Debug.Log("Posting string: " + message.ToString());
 			
 			// The image name is the level ID plus "_FB.png", for example ID 42 gives "42_FB.png".
-			string linkImage = "http://cdn.quiz-app.example/iconic/fb_images/" + level.ID + "_FB.png";
-			string picturePath = linkImage;
+			string picturePath = "http://cdn.quiz-app.example/iconic/fb_images/" + level.ID + "_FB.png";
 
             FB.Feed(string.Empty, "http://quiz-app.example", "What's in this pic?", string.Empty, message.ToString(), picturePath, string.Empty, string.Empty, string.Empty, string.Empty, null, this.AskFacebookCallback);
         }

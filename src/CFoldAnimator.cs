@@ -134,7 +134,7 @@ public class CFoldAnimator : MonoBehaviour, IFUICameraListener {
         if (vertical) {
             for (int i = 0; i < _StripeCount; i++) {
                 //Getting position from the texture extent
-                float l_pos = ((float)i / (float)(_StripeCount - 1)) * _Width;
+                float l_pos = ((float)i / (_StripeCount - 1)) * _Width;
 
                 // Lerp with t 1 returns its second argument. The middle x is pulled toward
                 // l_extent_x: _Width 640, _VerticalSqueeze 0.5 and l_progress 1 move 0 to 160.
@@ -152,7 +152,7 @@ public class CFoldAnimator : MonoBehaviour, IFUICameraListener {
             for (int i = 0; i < _StripeCount; i++) {
                 // V values 0, 0.5 and 1 match the three rows, so the middle row samples the
                 // texture's midline.
-                float l_uv = (float)i / (float)(_StripeCount - 1);
+                float l_uv = (float)i / (_StripeCount - 1);
                 l_uvs[i + _StripeCount * 0] = new Vector2 (l_uv, 0.0f);
                 l_uvs[i + _StripeCount * 1] = new Vector2 (l_uv, 0.5f);
                 l_uvs[i + _StripeCount * 2] = new Vector2 (l_uv, 1.0f);
@@ -161,7 +161,7 @@ public class CFoldAnimator : MonoBehaviour, IFUICameraListener {
             //Loop to change the fold position and to squeeze between the two sides
             for (int i = 0; i < _StripeCount; i++) {
                 //Getting position from the texture extent
-                float l_axis = ((float)i / (float)(_StripeCount - 1)) * _Height - l_extent_y;
+                float l_axis = ((float)i / (_StripeCount - 1)) * _Height - l_extent_y;
             
                 //Horizontal Vertices
                 float l_squeeze_axis = Mathf.Lerp(l_axis, l_axis * Mathf.Lerp(1f, _HorizontalSqueeze, l_progress), 1);
@@ -176,7 +176,7 @@ public class CFoldAnimator : MonoBehaviour, IFUICameraListener {
         
             //Setting UVs
             for (int i = 0; i < _StripeCount; i++) {
-                float l_uv = (float)i / (float)(_StripeCount - 1);
+                float l_uv = (float)i / (_StripeCount - 1);
                 l_uvs[i + _StripeCount * 0] = new Vector2 (0, l_uv);
                 l_uvs[i + _StripeCount * 1] = new Vector2 (0.5f, l_uv);
                 l_uvs[i + _StripeCount * 2] = new Vector2 (1, l_uv);        

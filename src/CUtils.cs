@@ -53,7 +53,6 @@ public static class CUtils
 	public static T FindInParents<T>(GameObject go, Predicate<T> predicate) where T : Component
 	{
 		Transform t = go.transform;
-		T rv = null;
 		
 		while( t != null )
 		{
@@ -64,7 +63,7 @@ public static class CUtils
 			t = t.parent;
 		}
 
-		return rv;
+		return null;
 	}
 	    
 	public static T InstantiateIndexedChild<T>(this Transform parent, GameObject prefab, int index, string name="Item") where T : Component
