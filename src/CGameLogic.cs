@@ -383,7 +383,7 @@ public class CGameLogic : MonoBehaviour, IFUICameraListener
 	{
 		_Instance = this;
 		
-		// Half the height of a 640-wide view, minus 80, capped at 880. At aspect 0.75 this is
+		// The height of a 640-wide view, minus 80, capped at 880. At aspect 0.75 this is
 		// 853.3 - 80 = 773.3; at 0.5625 it is 1057.8 - 80, so the cap gives 880.
 		_GameScreenTransition = Mathf.Min(880, 640 / Camera.main.aspect - 80);
 		_FoldAnimator._Height = _GameScreenTransition;
