@@ -115,12 +115,7 @@ namespace UnityEngine
 			bool received = false;
 			foreach(MonoBehaviour mb in components.OfType<MonoBehaviour>().ToList())
 			{
-				MethodInfo m = Scene.FindMethod(mb.GetType(), methodName, hasValue ? value : null, hasValue);
-				if(m != null)
-				{
-					received = true;
-					Scene.Invoke(mb, m, m.GetParameters().Length == 1 ? new[] { value } : new object[0]);
-				}
+				received |= Scene.Send(mb, methodName, value, hasValue);
 			}
 			if(!received)
 				Debug.LogError("SendMessage " + methodName + " has no receiver on " + name + "!");
@@ -167,13 +162,15 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Sends a message without arguments (or with the one given) if the behaviour declares it.
+		/// Sends a message without arguments (or with the one given) if the behaviour declares it;
+		/// tells whether it did.
 		/// </summary>
-		internal static void Send(MonoBehaviour mb, string message, object arg = null, bool hasArg = false)
+		internal static bool Send(MonoBehaviour mb, string message, object arg = null, bool hasArg = false)
 		{
 			MethodInfo m = FindMethod(mb.GetType(), message, arg, hasArg);
 			if(m != null)
 				Invoke(mb, m, m.GetParameters().Length == 1 ? new[] { arg } : new object[0]);
+			return m != null;
 		}
 
 		/// <summary>
