@@ -24,12 +24,8 @@ public class CBackendHelper : MonoBehaviour
 
 		if(!sessionLess)
 		{
-			if(session == null)
-			{
-				Debug.LogError("Session is null! " + url);
-				onCompleted(new Hashtable(),401); // UNAUTHORIZED
+			if(!HasSession(url, onCompleted))
 				return;
-			}
 
 			headers.Add("Cut-Session", session);
 		}
@@ -61,12 +57,8 @@ public class CBackendHelper : MonoBehaviour
 			headers.Add("Sec-Token", "POST_SEC_TOKEN_PLACEHOLDER");
 			if (!sessionLess)
 			{
-				if(session == null)
-				{
-					Debug.LogError("Session is null! " + url);
-					onCompleted(new Hashtable(),401); // UNAUTHORIZED
+				if(!HasSession(url, onCompleted))
 					return;
-				}
 				headers.Add("Cut-Session", session);
 			}
 
@@ -77,6 +69,20 @@ public class CBackendHelper : MonoBehaviour
 			WWW www = new WWW(_ServerUrl + "/" + url, serialized, headers);
 			StartCoroutine(WaitForRequest(www, onCompleted));
 		}
+	}
+
+	/// <summary>
+	/// Without a session the request is answered 401 at once and not sent.
+	/// </summary>
+	private bool HasSession(string url, OnRequestCompleted onCompleted)
+	{
+		if(session == null)
+		{
+			Debug.LogError("Session is null! " + url);
+			onCompleted(new Hashtable(),401); // UNAUTHORIZED
+			return false;
+		}
+		return true;
 	}
 
 	public IEnumerator WaitForRequest(WWW www, OnRequestCompleted onCompleted)
